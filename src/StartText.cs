@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component; it has no behaviour.
+/// </summary>
+public class StartText : MonoBehaviour
+{
+
+}
