@@ -10,10 +10,12 @@ using Xunit;
 /// Plays the scene that example/ builds on the stand-in's player loop, each test from a clean
 /// engine and its own preferences file; the tests of one class run one at a time.
 /// </summary>
-public class GameTests
+public class GameTests : IDisposable
 {
     private static readonly string[] Colours = { "Blue", "Green", "Yellow", "Magenta", "Purple" };
     private readonly string prefs = Path.GetTempFileName();
+
+    public void Dispose() => File.Delete(prefs);
 
     private static GameManager Gm => GameManager.Instance;
     private static PlayerController Ball => Gm.playerControllerScript;
