@@ -36,9 +36,9 @@ public class GameTests : IDisposable
         PlayerLoop.Run(seconds);
     }
 
-    private void StartRun()
+    private void StartRun(string saved = "")
     {
-        Start();
+        Start(saved);
         Click("start");
     }
 
@@ -147,8 +147,7 @@ public class GameTests : IDisposable
     [InlineData("HighScore=5", 5)]
     public void WrongColourEndsTheRunAndKeepsTheHigherScore(string saved, int highScore)
     {
-        Start(saved);
-        Click("start");
+        StartRun(saved);
         Ride(1);
         Die();
         Assert.False(Ball.gameObject.activeSelf);
@@ -269,7 +268,8 @@ public class GameTests : IDisposable
     {
         Start();
         AudioManager audio = AudioManager.instance;
-        string before = string.Join(",", audio.sounds.Select(s => s.source.isPlaying + "/" + s.source.mute));
+        string State() => string.Join(",", audio.sounds.Select(s => s.source.isPlaying + "/" + s.source.mute));
+        string before = State();
         StringWriter log = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(log);
@@ -279,7 +279,7 @@ public class GameTests : IDisposable
         }
         Console.SetOut(console);
         Assert.Equal(6, log.ToString().Split("Sound Drums not found!").Length - 1);
-        Assert.Equal(before, string.Join(",", audio.sounds.Select(s => s.source.isPlaying + "/" + s.source.mute)));
+        Assert.Equal(before, State());
     }
 
     [Fact]
