@@ -34,11 +34,9 @@ public class PlatformGenerator : MonoBehaviour
             }
             else
             {
-                int count = 1;
                 while (oldSelector == platformSelector)
                 {
                     platformSelector = Random.Range(0, thePlatforms.Length);
-                    count += 1;
                 }                   
             }
 
